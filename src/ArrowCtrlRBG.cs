@@ -24,7 +24,7 @@ public class ArrowCtrlRBG : MonoBehaviour
         if (!_doSway)
             return;
 
-        if (RBGMgr.Instance._gameStatus != StateRBG.TouchUI)
+        if (RBGMgr.Instance._gameStatus != XFramework.XGame.GameStatus.Playing)
         {
             return;
         }
@@ -64,7 +64,7 @@ public class ArrowCtrlRBG : MonoBehaviour
             // Taps above _topY are ignored so that they reach UI controls.
             if (Input.mousePosition.y < RBGMgr.Instance._topY.position.y)
             {
-                if (RBGMgr.Instance._gameStatus != StateRBG.TouchUI)
+                if (RBGMgr.Instance._gameStatus != XFramework.XGame.GameStatus.Playing)
                 {
                     return;
                 }

@@ -130,7 +130,7 @@ public class ArrowCtrlRBG2 : MonoBehaviour {
         {
             // The pointer-height, game-status and ReadyToShoot checks together allow one ball in
             // flight at a time, and CheckReadyToShoot reopens the next shot.
-            if (RBGMgr.Instance._gameStatus != XFramework.XGame.GameStatus.Started)
+            if (RBGMgr.Instance._gameStatus != XFramework.XGame.GameStatus.Playing)
             {
                 return;
             }

@@ -91,7 +91,7 @@ public class BallMgr : XGame
         base.EventGameRestore();
         switch (ResMgr.gamemode)
         {
-            case GameMode.Default:
+            case GameMode.Classic:
                 _currentScore = XSingleton<RecordMgr>.Instance.AutoSaveScore;
                 _blocksMgr.GameRestore();
                 _ballsMgr.GameRestore();
@@ -167,12 +167,12 @@ public class BallMgr : XGame
     {
         // Saves only during active play; existing save data is cleared first, so data from the
         // other mode does not remain alongside.
-        if (_gameStatus != GameStatus.Start)
+        if (_gameStatus != GameStatus.Playing)
         {
             return;
         }
         XSingleton<RecordMgr>.Instance.ClearAllData();
-        if (ResMgr.gamemode == GameMode.Default)
+        if (ResMgr.gamemode == GameMode.Classic)
         {
             XSingleton<RecordMgr>.Instance.AutoSaveScore = _currentScore;
         }

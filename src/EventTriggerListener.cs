@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Hands a pointer press on its object to onDown.
+/// </summary>
+public class EventTriggerListener : MonoBehaviour, IPointerDownHandler
+{
+    public delegate void VoidDelegate(GameObject go);
+    public VoidDelegate onDown;
+
+    public static EventTriggerListener Get(GameObject go)
+    {
+        EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+        if (listener == null)
+        {
+            listener = go.AddComponent<EventTriggerListener>();
+        }
+        return listener;
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        if (onDown != null)
+        {
+            onDown(gameObject);
+        }
+    }
+}
