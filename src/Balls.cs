@@ -285,6 +285,7 @@ public class Balls : MonoBehaviour
         {
 			_shootRate		=		0.13f;
 			BallMgr.Instance._arrowCtrl._btnSpeedSwitch.SetActive(false);
+			BallMgr.UI._btnSpeedSwitch.image.overrideSprite = BallMgr.UI._sprSpeedX1;
             count = rigibodyAll.Length;
 			_velocityRate	=		1;
 			// Multiplies by the new rate of 1, so balls already moving keep their current speed.

@@ -161,8 +161,8 @@ public class GameLayer : XFramework.XGameLayer
     public void SwitchImageOnClick()
     {
         _btnCounter++;
-        // Odd click counts show x2 and even counts show x1.
-        if(_btnCounter % 2 == 0)
+        // Shows the rate the balls now move at; it runs after Balls.SwitchSpeed on the same click.
+        if(BallMgr.Instance._ballsMgr._velocityRate != 2)
         {
             _btnSpeedSwitch.image.overrideSprite = _sprSpeedX1;
         }
