@@ -144,6 +144,7 @@ public class ArrowCtrlRBG2 : MonoBehaviour {
             // scales with that distance times 80.
             Vector3 direction = _shootPoint.position - _arrow.transform.position;
             Rigidbody2D ball = Instantiate<Rigidbody2D>(_ball, _shootPoint.position, _shootPoint.rotation, _ballsBox);
+            ball.GetComponent<BallRBG>()._number = ball.GetComponent<BallRBG>().GetNumber();
             ball.AddForce(80 * direction);
         }
 

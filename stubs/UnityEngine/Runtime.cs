@@ -379,7 +379,7 @@ namespace UnityEngine
         {
             foreach (Pair p in _pairs.ToArray())
             {
-                if (ColliderOf(p.A._go) != p.A || ColliderOf(p.B._go) != p.B) { _pairs.Remove(p); continue; }
+                if (!ReferenceEquals(ColliderOf(p.A._go), p.A) || !ReferenceEquals(ColliderOf(p.B._go), p.B)) { _pairs.Remove(p); continue; }
                 SendMessage(p.A._go, "OnTriggerStay2D", p.B);
                 SendMessage(p.B._go, "OnTriggerStay2D", p.A);
             }
