@@ -487,6 +487,7 @@ public class ManagerCatchCup : XGame
         if (_currentScore > XSingleton<RecordMgr>.Instance.BestScoreCatchCup)
         {
             XSingleton<RecordMgr>.Instance.BestScoreCatchCup = _currentScore;
+            _txBestScore.text = string.Empty + _currentScore;
         }
     }
 
