@@ -122,12 +122,15 @@ public class HomeLayer : XFramework.XLayer {
     {
         // Sets the mode before the play animation, and the close callback then opens ModeLayer.
         XFramework.ResMgr.gamemode = GameMode.Classic;
+        // The animator was turned off when the enter animation finished.
+        GetComponent<Animator>().enabled = true;
         GetComponent<Animator>().SetTrigger("play");
     }
 
     public void ChooseModeAdvanced()
     {
         XFramework.ResMgr.gamemode = GameMode.Advanced;
+        GetComponent<Animator>().enabled = true;
         GetComponent<Animator>().SetTrigger("play");
     }
 }

@@ -149,6 +149,8 @@ public class PauseLayer : XLayer
     {
         _isReplay = true;
         EventCloseLayer(false);
+        // The replayed game ends on the game-over layer, as after a resume.
+        GameLayer._nextLayerControl = 0;
     }
     #endregion
 }
