@@ -30,7 +30,6 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour
     {
-        public bool interactable = true;
         public Image image { get { return GetComponent<Image>(); } }
 
         public virtual void Select()

@@ -77,7 +77,6 @@ namespace UnityEngine
     // Orthographic only, looking down -z with no turn.
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
@@ -122,7 +121,7 @@ namespace UnityEngine
         }
     }
 
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
     internal sealed class AnimClip
     {
@@ -197,12 +196,11 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
     }
 
     public class CircleCollider2D : Collider2D
@@ -214,13 +212,10 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        internal Collision2D(Collider2D other, Collider2D self) { collider = other; otherCollider = self; }
+        internal Collision2D(Collider2D other) { collider = other; }
 
         public Collider2D collider { get; private set; }
-        public Collider2D otherCollider { get; private set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     // The 3D collision the cup declares a handler for; no 3D contact is ever reported.

@@ -19,7 +19,6 @@ namespace UnityEngine
             set { if (this is Component c && c._go != null) c._go._name = value; else _name = value; }
         }
 
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name; }
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
@@ -35,8 +34,7 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0); }
-        public static void Destroy(Object obj, float t) { if (!(obj is null)) Runtime.QueueDestroy(obj, t); }
+        public static void Destroy(Object obj) { if (!(obj is null)) Runtime.QueueDestroy(obj); }
         public static void DestroyImmediate(Object obj) { if (!(obj is null)) Runtime.DestroyNow(obj); }
         public static void DestroyObject(Object obj) { Destroy(obj); }
 
@@ -158,9 +156,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { Runtime.SendMessage(this, methodName, null); }
-        public void SendMessage(string methodName, object value) { Runtime.SendMessage(this, methodName, value); }
-
         // A name, or a path of names ending at the object; active objects only.
         public static GameObject Find(string name)
         {
@@ -207,7 +202,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
@@ -301,7 +295,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         // Local space: turns after the present rotation, moves along the object's own axes.
         public void Rotate(float x, float y, float z) { localRotation = _localRotation * Quaternion.Euler(x, y, z); }

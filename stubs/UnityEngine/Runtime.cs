@@ -21,7 +21,7 @@ namespace UnityEngine
 
         static List<Invocation> _invokes = new List<Invocation>();
         static List<Routine> _routines = new List<Routine>();
-        static List<KeyValuePair<Object, double>> _destroys = new List<KeyValuePair<Object, double>>();
+        static List<Object> _destroys = new List<Object>();
         static List<Pair> _pairs = new List<Pair>();
         static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
 
@@ -42,7 +42,7 @@ namespace UnityEngine
             Objects = new List<GameObject>();
             _invokes = new List<Invocation>();
             _routines = new List<Routine>();
-            _destroys = new List<KeyValuePair<Object, double>>();
+            _destroys = new List<Object>();
             _pairs = new List<Pair>();
             Scenes = new Dictionary<int, Action>();
             Assets = new Dictionary<string, Object>();
@@ -182,7 +182,7 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour target, string method)
         {
-            _invokes.RemoveAll(i => i.Target == target && (method == null || i.Method == method));
+            _invokes.RemoveAll(i => i.Target == target && i.Method == method);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
@@ -312,7 +312,7 @@ namespace UnityEngine
             return value;
         }
 
-        internal static void QueueDestroy(Object obj, float t) { _destroys.Add(new KeyValuePair<Object, double>(obj, Time.time + t)); }
+        internal static void QueueDestroy(Object obj) { if (!_destroys.Contains(obj)) _destroys.Add(obj); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -358,8 +358,8 @@ namespace UnityEngine
             }
             else
             {
-                SendMessage(a, "OnCollisionEnter2D", new Collision2D(cb, ca));
-                SendMessage(b, "OnCollisionEnter2D", new Collision2D(ca, cb));
+                SendMessage(a, "OnCollisionEnter2D", new Collision2D(cb));
+                SendMessage(b, "OnCollisionEnter2D", new Collision2D(ca));
             }
             FlushDestroys();
             return true;
@@ -438,12 +438,9 @@ namespace UnityEngine
 
         internal static void FlushDestroys()
         {
-            foreach (KeyValuePair<Object, double> d in _destroys.ToArray())
-            {
-                if (d.Value > Time.time + 1e-6) continue;
-                _destroys.Remove(d);
-                DestroyNow(d.Key);
-            }
+            List<Object> due = _destroys;
+            _destroys = new List<Object>();
+            foreach (Object d in due) DestroyNow(d);
         }
 
         // The present scene's objects go, then the builder of that index makes the next one and it wakes.
