@@ -36,6 +36,18 @@ public class Game1010Tests
         return s.Play("down RaycastImage" + slot + "|wait 0.1|move " + (68 + 56 * column) + " " + (900 - 56 * row) + "|wait 0.1|release|wait 0.05");
     }
 
+    // A checkerboard no 3 x 3 piece fits, and a single chip dropped on it that clears no line.
+    static void NoMoreMoves(Session s)
+    {
+        for (int row = 0; row < 10; row++)
+            for (int column = 0; column < 10; column++)
+                if ((row + column) % 2 == 0 && Cell(row, column).childCount == 0) Fill(row, column);
+        Deal(0, "Item1_0");
+        Deal(1, "Item9_0");
+        Deal(2, "Item9_0");
+        Drop(s, 0, 0, 1);
+    }
+
     [Fact]
     public void J11_BoardDealDragClearRedealNoMoreMovesAndGameOver()
     {
@@ -84,18 +96,12 @@ public class Game1010Tests
             Assert.All(Enumerable.Range(0, 3), i => Assert.Equal(1, Slot(i).childCount));
 
             // No piece fits any more: the banner drops in, then the game over panel.
-            for (int row = 0; row < 10; row++)
-                for (int column = 0; column < 10; column++)
-                    if ((row + column) % 2 == 0 && Cell(row, column).childCount == 0) Fill(row, column);
-            Deal(0, "Item1_0");
-            Deal(1, "Item9_0");
-            Deal(2, "Item9_0");
-            string dropped = Drop(s, 0, 0, 1);
+            NoMoreMoves(s);
             Assert.True(Session.Find("NoMoreMoves").activeSelf);
             string over = s.Play("wait 1.6|show");
             Assert.Contains("[GameOverUI(Clone)]\n  CurrentScore: 10\n  BestScore: 10\n", over);
             Assert.Contains("btnSound/btnResource[soundOn]", over);
-            Assert.Contains("1010Lose", dropped + over);
+            Assert.Contains("1010Lose", over);
             Assert.Equal(0, Chips());
 
             Assert.Contains("btnSound/btnResource[soundOff]", s.Play("click btnSound/btnResource|show"));
@@ -110,16 +116,8 @@ public class Game1010Tests
             Assert.Equal(0, Chips());
 
             // Back to the picker, which shows the best.
-            s.Play("wait 0.1");
-            for (int column = 0; column < 10; column++) if (column != 4) Fill(3, column);
-            Deal(0, "Item1_0");
-            Deal(1, "Item9_0");
-            Deal(2, "Item9_0");
-            for (int row = 5; row < 10; row++) for (int column = 0; column < 10; column++) if ((row + column) % 2 == 0) Fill(row, column);
-            for (int row = 0; row < 3; row++) for (int column = 0; column < 10; column++) if ((row + column) % 2 == 0) Fill(row, column);
-            Fill(4, 1);
-            Fill(4, 4);
-            Assert.Contains("[GameOverUI(Clone)]", s.Play("wait 2|show") + Drop(s, 0, 4, 7) + s.Play("wait 1.6|show"));
+            NoMoreMoves(s);
+            Assert.Contains("[GameOverUI(Clone)]", s.Play("wait 1.6|show"));
             Assert.StartsWith("[ModeLayer]\n  BestClassic: --\n  BestAdvanced: --\n  BestRBG: --\n  Best1010: 10\n", s.Play("click btnBack/btnResource|wait 1.2|show"));
         }
     }
