@@ -412,8 +412,7 @@ namespace UnityEngine
                 {
                     if (i.Target._destroyed) { _invokes.Remove(i); break; }
                     if (i.Repeat > 0) i.At += i.Repeat; else _invokes.Remove(i);
-                    MethodInfo mi = Find(i.Target.GetType(), i.Method, null);
-                    if (mi != null) Run(() => mi.Invoke(i.Target, null));
+                    Call(i.Target, i.Method, null);
                 }
             }
 
