@@ -163,6 +163,7 @@ public class ArowCtrl : MonoBehaviour
     public void SpeedReset()
     {
         _btnSpeedSwitch.SetActive(false);
+        BallMgr.UI._btnSpeedSwitch.image.overrideSprite = BallMgr.UI._sprSpeedX1;
         BallMgr.Instance._ballsMgr._velocityRate = 1f;
         BallMgr.Instance._ballsMgr._shootRate = 0.13f;
     }

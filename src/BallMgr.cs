@@ -84,6 +84,7 @@ public class BallMgr : XGame
         _blocksMgr.ReStartGame();
         _ballsMgr.ReStartGame();
         _arrowCtrl.GameStart();
+        UI.UpdateScore();
     }
 
     public override void EventGameRestore()

@@ -21,9 +21,10 @@ public class GameLayer : XFramework.XGameLayer
 
     public override void EventPauseLayer()
     {
+        // Pausing sends the closing layer to the mode screen rather than the game-over screen; a
+        // pause refused because the game is not playing leaves it.
+        if (_gameWorld.IsInPlaying) _nextLayerControl = 1;
         base.EventPauseLayer();
-        // Pausing sends the closing layer to the mode screen rather than the game-over screen.
-        _nextLayerControl = 1;
     }
 
     public override void EventEnterLayer()

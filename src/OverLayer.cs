@@ -251,6 +251,9 @@ public class OverLayer : XLayer
 
     public void OnRateAction()
     {
+        _nextLayerControl = LayerType.RateLayer;
+        GetComponent<Animator>().SetTrigger("Replay");
+        EventCloseLayer(false);
     }
     #endregion
 }

@@ -116,7 +116,7 @@ public class ClassicTests
             Open(s, "Classic");
             Fire(s, 12.8f);
             Assert.DoesNotContain("Speed", s.Play("show"));
-            Assert.Contains("buttons: Pause, Speed\n", s.Play("wait 0.3|show"));
+            Assert.Contains("buttons: Pause, Speed[speedX1]\n", s.Play("wait 0.3|show"));
             Ball ball = Flying().Single();
             Assert.Contains("Speed[speedX2]", s.Play("click Speed|show"));
             Assert.Equal(3000, ball.GetComponent<Rigidbody2D>().velocity.y);
@@ -130,6 +130,12 @@ public class ClassicTests
             Fire(s, 13.2f);
             Assert.Contains("Speed[speedX1]", s.Play("show"));
             Assert.Contains("Speed[speedX2]", s.Play("click Speed|show"));
+
+            // A new game starts at x1, icon and all.
+            Engine.Contact(BlocksMgr.GetComponentsInChildren<Block>()[0].gameObject, Session.Find("FailLine"));
+            s.Play("wait 1.2|click Play|wait 1.8");
+            Fire(s, 13.2f);
+            Assert.Contains("Speed[speedX1]", s.Play("show"));
         }
     }
 

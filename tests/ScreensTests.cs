@@ -30,6 +30,8 @@ public class ScreensTests
 
             Assert.Contains("Sound[soundOff]", s.Play("click Sound|show"));
             Assert.False(SpeakerMgr.Instance.IsEffectOpen);
+            s.Play("click Rank");
+            Assert.Equal("https://play.google.com/store/apps/details?id=com.RendaZo.ClassicBalls", Engine.Opened.Single());
 
             ResMgr.gamemode = GameMode.CatchCup;
             Assert.StartsWith("[ModeLayer]", s.Play("click Advanced|wait 0.6|show"));
@@ -70,6 +72,7 @@ public class ScreensTests
             if (mode == "CatchCup") world = ManagerCatchCup.Instance;
             Assert.Equal(XGame.GameStatus.Playing, world._gameStatus);
             Assert.Equal(mode == "Classic" || mode == "Advanced" ? 1 : 0, world._currentScore);
+            Assert.Contains("Score: " + world._currentScore + "\n", s.Play("show"));
 
             Assert.StartsWith("[ModeLayer]", s.Play("key Escape|wait 0.6|click Menu|wait 1.2|show"));
             Assert.DoesNotContain(layer, s.Play("show"));
@@ -98,7 +101,8 @@ public class ScreensTests
             s.Play("wait 3|click Classic|wait 1.8");
             int ads = UPLTVAdsHelper.Instance.Shown.Count;
             Engine.Contact(BallMgr.Instance._blocksMgr.GetComponentsInChildren<Block>()[0].gameObject, Session.Find("FailLine"));
-            string over = s.Play("wait 1.6|show");
+            // Escape as the game ends is refused, and the game-over screen still follows.
+            string over = s.Play("key Escape|wait 1.6|show");
             Assert.StartsWith("[OverLayer]\n  GameMode: CLASSIC\n  Score: 1\n  BestTitle: BEST\n  Best: 1234\n", over);
             Assert.Equal(new Vector2(144, -103), new Vector2(Session.Find<BoxCollider2D>("Best").size.x, Session.Find<BoxCollider2D>("Best").offset.x));
             Assert.Equal("interstitial", UPLTVAdsHelper.Instance.Shown.Skip(ads).Single());
@@ -178,8 +182,7 @@ public class ScreensTests
         {
             s.Play("wait 3|click Classic|wait 1.8");
             Engine.Contact(BallMgr.Instance._blocksMgr.GetComponentsInChildren<Block>()[0].gameObject, Session.Find("FailLine"));
-            s.Play("wait 1.6");
-            Assert.Contains("[RateLayer]\n  buttons: Star1, Star2, Star3, Star4, Star5, Close", Pop(s, LayerType.RateLayer));
+            Assert.Contains("[RateLayer]\n  buttons: Star1, Star2, Star3, Star4, Star5, Close", s.Play("wait 1.6|click Rate|wait 1.1|show"));
             Assert.Contains("buttons: Star1[starOn], Star2[starOn], Star3[starOn], Star4, Star5, Close", s.Play("click Star3|show"));
             Assert.Equal("thanks", LayerMgr.Instance._rateLayer._imText.overrideSprite.name);
             s.Play("wait 0.4");
