@@ -89,6 +89,7 @@ public class LineUpManager : MonoBehaviour
     private void Start1010Game()
     {
         UIManager.Show("MainGameUI");
+        currentScore = 0;
         // Grid bounds and the best score are read only on the first start; replays reuse them.
         if (needInit)
         {
@@ -753,7 +754,7 @@ public class LineUpManager : MonoBehaviour
 
     private void GoRankBtnOnclick()
     {
-
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.RendaZo.ClassicBalls");
     }
 
     private void GoRateBtnOnclick()

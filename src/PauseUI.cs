@@ -134,6 +134,7 @@ public class PauseUI : BaseUI
         {
             exitBtnOnclick();
         }
+        isPause = false;
         base.Hide();
     }
 

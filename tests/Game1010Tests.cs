@@ -107,6 +107,7 @@ public class Game1010Tests
             Assert.Contains("btnSound/btnResource[soundOff]", s.Play("click btnSound/btnResource|show"));
             Assert.False(SpeakerMgr.Instance.IsEffectOpen);
             s.Play("click btnRank/btnResource|click btnRate/btnResource");
+            Assert.Equal("https://play.google.com/store/apps/details?id=com.RendaZo.ClassicBalls", Engine.Opened.Single());
 
             // Play again: an empty board, a score of 0 and a new deal.
             Drop(s, 0, 0, 0);
@@ -147,12 +148,26 @@ public class Game1010Tests
             Assert.Equal(0, Chips());
             Assert.Contains("CurrentScore: 0", s.Play("show"));
 
+            // A row cleared for 10, then a chip left on the board.
+            void ClearARow()
+            {
+                for (int column = 1; column < 10; column++) Fill(0, column);
+                Deal(0, "Item1_0");
+                Drop(s, 0, 0, 0);
+            }
+            ClearARow();
             Deal(0, "Item1_0");
-            Drop(s, 0, 0, 0);
+            Drop(s, 0, 5, 5);
             string exit = s.Play("click TimeOutBtn|wait 0.1|click btnMenu/btnResource|wait 1.6|show");
             Assert.StartsWith("[ModeLayer]", exit);
             Assert.DoesNotContain("MainGameUI", exit);
             Assert.Equal(0, Chips());
+
+            // The next game from the picker starts at 0, and its pause opens again.
+            s.Play("click 1010|wait 1.8");
+            ClearARow();
+            Assert.Contains("CurrentScore: 10\n", s.Play("wait 0.6|show"));
+            Assert.Contains("[PauseUI(Clone)]", s.Play("click TimeOutBtn|wait 0.1|show"));
         }
     }
 
