@@ -50,6 +50,7 @@ public class Host
                 case "put": Engine.Place(Find(w[1]), Number(w[2]), Number(w[3])); break;
                 case "show": Show(); break;
                 case "seed": UnityEngine.Random.InitState(int.Parse(w[1])); break;
+                case "aim": Aim(w[1]); break;
                 default: _out.WriteLine("unknown command: " + line); break;
             }
         }
@@ -86,6 +87,15 @@ public class Host
             .Skip(k - 1).FirstOrDefault();
         if (found == null) throw new ArgumentException("no active object " + name + (hash > 0 ? "#" + k : ""));
         return found;
+    }
+
+    // The scene maker's choice of RBG control: "hold" puts the hold-to-aim control in place of the swaying arrow.
+    static void Aim(string control)
+    {
+        if (control != "hold") throw new ArgumentException("aim takes hold");
+        GameRBGLayer layer = LayerMgr.Instance._gameRBGLayer;
+        layer._arrowMgr.enabled = false;
+        layer.GetComponentsInChildren<ArrowCtrlRBG2>(true)[0].enabled = true;
     }
 
     void Click(string name)

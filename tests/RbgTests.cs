@@ -36,6 +36,9 @@ public class RbgTests
             BallRBG first = Balls().Single();
             Assert.Equal(2, first._number);
             Assert.True(first.GetComponent<Rigidbody2D>().velocity.y < -50);
+            // A wall bounces it and leaves its number.
+            Assert.Contains("played: rbgShoot, rbgBounce\n", s.Play("hit BallRBG(Clone) BorderLeft|show"));
+            Assert.Equal(2, first._number);
             // Not ready again until the ball has grown: no second ball, and the arrow stands still.
             float held = arrow.eulerAngles.z;
             s.Play("press 320 500|wait 0.1|release|wait 0.1");
@@ -85,21 +88,8 @@ public class RbgTests
     {
         using (Session s = new Session())
         {
-            s.Play("wait 3");
-            GameRBGLayer layer = LayerMgr.Instance._gameRBGLayer;
-            layer._arrowMgr.enabled = false;
-            ArrowCtrlRBG2 aim = layer.gameObject.AddComponent<ArrowCtrlRBG2>();
-            aim._arrow = new GameObject("AimArrow");
-            aim._arrow.transform.SetParent(layer.transform, false);
-            aim._arrow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -400);
-            aim._arrow.SetActive(false);
-            aim._shootPoint = new GameObject("AimPoint").transform;
-            aim._shootPoint.SetParent(aim._arrow.transform, false);
-            aim._shootPoint.localPosition = new Vector3(80, 0, 0);
-            aim._aimingBall = Engine.Prefab(new GameObject("Preview").GetComponent<RectTransform>());
-            aim._ball = layer._arrowMgr._ball;
-            aim._ballsBox = World._ballsMgr.transform;
-            s.Play("click RBG|wait 1.8");
+            s.Play("wait 3|aim hold|click RBG|wait 1.8");
+            ArrowCtrlRBG2 aim = LayerMgr.Instance._gameRBGLayer.GetComponentInChildren<ArrowCtrlRBG2>();
 
             s.Play("press 320 1100|wait 0.5|release|wait 0.1");
             s.Play("press 620 175|wait 0.5|release|wait 0.1");

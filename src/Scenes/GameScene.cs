@@ -267,6 +267,15 @@ public static class GameScene
         arrow._balls = balls.transform;
         arrow._ball = RBGBallPrefab().GetComponent<Rigidbody2D>();
         layer._arrowMgr = arrow;
+        // The hold-to-aim control, below the field's middle, firing up; off unless chosen in its place.
+        ArrowCtrlRBG2 hold = Add<ArrowCtrlRBG2>("HoldShooter", t);
+        hold._arrow = Node("HoldArrow", hold.transform, 0, -400);
+        hold._arrow.SetActive(false);
+        hold._shootPoint = Node("HoldShootPoint", hold._arrow.transform, 80, 0).transform;
+        hold._aimingBall = Engine.Prefab(Add<Image>("PreviewBall", null).GetComponent<RectTransform>());
+        hold._ball = arrow._ball;
+        hold._ballsBox = balls.transform;
+        hold.enabled = false;
         BoxCollider2D failLine = Box("FailLine", t, 0, 380, 600, 10, true);
         failLine.gameObject.AddComponent<FailCheckRBG>();
 
@@ -279,10 +288,11 @@ public static class GameScene
         world._ballPrefeb = arrow._ball.GetComponent<BallRBG>();
         world._ballsMgr = balls;
         world._arrowMgr = arrow;
-        world._leftX = Node("BorderLeft", t, -300, 0).transform;
-        world._rightX = Node("BorderRight", t, 300, 0).transform;
-        world._topY = Node("BorderTop", t, 0, 450).transform;
-        world._bottomY = Node("BorderBottom", t, 0, -450).transform;
+        // The field's walls stand on its borders.
+        world._leftX = Box("BorderLeft", t, -300, 0, 10, 900).transform;
+        world._rightX = Box("BorderRight", t, 300, 0, 10, 900).transform;
+        world._topY = Box("BorderTop", t, 0, 450, 600, 10).transform;
+        world._bottomY = Box("BorderBottom", t, 0, -450, 600, 10).transform;
         layer._gameWorld = world;
         return layer;
     }
