@@ -110,7 +110,7 @@ public class HomeLayer : XFramework.XLayer {
 
     public void OnRankAction()
     {
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.RendaZo.ClassicBalls");
+        Application.OpenURL(OverLayer.RankUrl);
     }
 
     public void OnRateAction()

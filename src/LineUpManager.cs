@@ -754,7 +754,7 @@ public class LineUpManager : MonoBehaviour
 
     private void GoRankBtnOnclick()
     {
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.RendaZo.ClassicBalls");
+        Application.OpenURL(OverLayer.RankUrl);
     }
 
     private void GoRateBtnOnclick()

@@ -35,6 +35,9 @@ public class OverLayer : XLayer
 
     private string _uMengID = "YOUR_UMENG_APP_KEY";
 
+    // The store page every Rank button opens.
+    public const string RankUrl = "https://play.google.com/store/apps/details?id=com.RendaZo.ClassicBalls";
+
     LayerType _nextLayerControl;
 
     public override void InitSize()
@@ -246,7 +249,7 @@ public class OverLayer : XLayer
 
     public void OnRankAction()
     {
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.RendaZo.ClassicBalls");
+        Application.OpenURL(RankUrl);
     }
 
     public void OnRateAction()
