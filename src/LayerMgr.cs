@@ -123,6 +123,10 @@ public class LayerMgr : XMonoSingleton<LayerMgr>
         {
             _gameCatchCupLayer.InitSize();
         }
+        if (_gameRBGLayer != null)
+        {
+            _gameRBGLayer.InitSize();
+        }
         
         // If there is no splash layer, the mode layer opens straight away.
         if (_splashLayer == null)

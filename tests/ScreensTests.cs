@@ -287,6 +287,18 @@ public class ScreensTests
     }
 
     [Fact]
+    public void OfTwoSingletonCopiesThatWakeTogetherTheFirstStays()
+    {
+        using (Session s = new Session(false))
+        {
+            Engine.RegisterScene(2, () => { new GameObject("A").AddComponent<ResMgr>(); new GameObject("B").AddComponent<ResMgr>(); });
+            Engine.LoadScene(2);
+            Engine.Run(0.1f);
+            Assert.Equal("A", Object.FindObjectsOfType<ResMgr>().Single().name);
+        }
+    }
+
+    [Fact]
     public void MathUtilityCoversAnglesAndCountsDigits()
     {
         Assert.Equal(270, MathUtility.cover2Angle(-90));

@@ -14,7 +14,7 @@ namespace XFramework
         /// <summary>
         /// 初始化界面大小
         /// </summary>
-        public virtual void InitSize()
+        public override void InitSize()
         {
             // The layer is sized first, then the game world.
             base.InitSize();
@@ -45,7 +45,7 @@ namespace XFramework
         /// <summary>
         /// 动画进入完成后开始（回调）
         /// </summary>
-        public virtual void OnAnimEnterFinish()
+        public override void OnAnimEnterFinish()
         {
             base.OnAnimEnterFinish();
             // Each mode checks its own continue flag: a saved game is restored, otherwise a new

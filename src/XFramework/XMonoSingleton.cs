@@ -16,9 +16,9 @@ namespace XFramework
 
         private void Awake()
         {
-            // The count includes this object, so a later copy finds the earlier one and removes
-            // its own GameObject.
-            if (FindObjectsOfType<T>().Length > 1)
+            // The copy found first stays, as Instance returns it; every other copy removes its own
+            // GameObject, also when they wake in the same frame.
+            if (FindObjectOfType<T>() != this)
             {
                 Destroy(gameObject);
                 return;
