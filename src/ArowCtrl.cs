@@ -172,9 +172,11 @@ public class ArowCtrl : MonoBehaviour
     /// <summary>
     /// Runs as a self-rescheduling loop: while aiming it adds a dot every 0.02 seconds up to 20,
     /// and otherwise it removes one every 0.01 seconds until none are left, then hides the arrow.
+    /// Each run cancels the runs still waiting, so only one loop goes on.
     /// </summary>
     void BallChek()
     {
+        CancelInvoke("BallChek");
         if (_hasAdd)
         {
             RectTransform ball = Instantiate(_objBall);

@@ -37,6 +37,13 @@ public class BlockAddBall : MonoBehaviour
         {
             return;
         }
+        // Destroy waits for the end of the frame, so a second contact in the same step finds this
+        // off and gives no second ball.
+        if (!enabled)
+        {
+            return;
+        }
+        enabled = false;
         Vector2 screenSize		=	ResMgr.Instance.MainCameraSize;
 		Vector2 pointNow		=	GetWorldPosition();
 		GameObject effect		=	Instantiate(_objPy) as GameObject;

@@ -66,8 +66,8 @@ public class Blocks : MonoBehaviour
     {
 
         // Rows are tagged with the score at their creation. For example, with score 20 and
-        // _rowCount 9, the rows tagged 13, 12 and 11 are cleared. Add-ball blocks are left alone
-        // unless they are also Block components.
+        // _rowCount 9, the rows tagged 13, 14 and 15 are cleared: 13 sits in the lowest slot, on
+        // the fail line. Add-ball blocks are left alone unless they are also Block components.
         int currentScore2 = BallMgr.Instance._currentScore - (_rowCount - 2);
         int currentScore3 = BallMgr.Instance._currentScore - (_rowCount - 3);
         int currentScore4 = BallMgr.Instance._currentScore - (_rowCount - 4);

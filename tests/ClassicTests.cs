@@ -70,7 +70,10 @@ public class ClassicTests
             s.Play("press 630 212|wait 0.3|release|wait 0.1");
             Assert.Empty(Flying());
             Assert.False(Session.Find("Arrow").transform.Find("ArrowNormal").gameObject.activeSelf);
-            s.Play("press 100 500|wait 0.3|release|wait 0.1");
+            // A few frames at a flat angle, then back: the dots still stop at 20.
+            s.Play("press 320 700|wait 0.2|move 630 212|wait 0.05|move 320 700|wait 0.6");
+            Assert.Equal(20, Session.Find("Dots").transform.childCount);
+            s.Play("move 100 500|wait 0.1|release|wait 0.1");
             Assert.True(Flying().Single().GetComponent<Rigidbody2D>().velocity.x < 0);
         }
     }
