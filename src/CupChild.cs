@@ -41,6 +41,6 @@ public class CupChild : MonoBehaviour
     void Start()
     {
         thisCollider = GetComponent<PolygonCollider2D>();
-        parentCollider = GetComponentInParent<PolygonCollider2D>();
+        parentCollider = transform.parent.GetComponent<PolygonCollider2D>();
     }
 }

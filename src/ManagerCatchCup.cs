@@ -162,7 +162,7 @@ public class ManagerCatchCup : XGame
 
     /// <summary>
     /// Example: level 1 gives 0.03, level 11 gives 0.06. The starting value of 0.1 set in
-    /// InitializeGame is replaced by this formula on the first level-up.
+    /// InitializeGame is for the first lap; Cup sets 0.03 once four cups run, before any can catch.
     /// </summary>
     private void SpeedUp()
     {
@@ -208,9 +208,8 @@ public class ManagerCatchCup : XGame
         }
         XMonoSingleton<SpeakerMgr>.Instance.PlayCatchCupEffect(XMonoSingleton<SpeakerMgr>.Instance._catchCupComboOn);
         _comboed = true;
-        // This label is computed from the combo count, while the color uses _multiplier; both are
-        // derived from the same count, so they agree whenever the multiplier has just been raised.
-        _txComboMultiplier.text = "x" + (Mathf.Ceil(_ballsCombo / 20) + 1);
+        // The label and its color both show the multiplier that the next catch scores with.
+        _txComboMultiplier.text = "x" + _multiplier;
         _txComboMultiplier.color = GetColor(_multiplier);
     }
 
@@ -425,9 +424,8 @@ public class ManagerCatchCup : XGame
 
     private void ValveShut()
     {
-        // An all-zero quaternion is not a unit rotation; it is written straight to rotation here.
-        _leftValve.rotation = new Quaternion(0, 0, 0, 0);
-        _rightValve.rotation = new Quaternion(0, 0, 0, 0);
+        _leftValve.rotation = Quaternion.identity;
+        _rightValve.rotation = Quaternion.identity;
     }
 
     private void ValveShutSlowly()
@@ -440,8 +438,8 @@ public class ManagerCatchCup : XGame
         {
             _valveShutPara = 0;
             CancelInvoke("ValveShut");
-            _rightValve.rotation = new Quaternion(0, 0, 0, 0);
-            _leftValve.rotation = new Quaternion(0, 0, 0, 0);
+            _rightValve.rotation = Quaternion.identity;
+            _leftValve.rotation = Quaternion.identity;
         }
         else
         {

@@ -128,6 +128,11 @@ public class CatchCupTests
             World.ScoreUp(0, 10);
             Assert.Equal(1, World._multiplier);
             Assert.Equal("x1", World._txComboMultiplier.text);
+            // A combo that opens above 20 shows the multiplier it scores with; the next catch raises it.
+            World.ScoreUp(0, 30);
+            Assert.Equal("x1", World._txComboMultiplier.text);
+            World.ScoreUp(0, 1);
+            Assert.Equal("x3", World._txComboMultiplier.text);
         }
     }
 
@@ -156,6 +161,9 @@ public class CatchCupTests
             Act(cup, 15);
             s.Play("wait 0.6");
             Assert.True(Ball(0).simulated);
+            // The poured cup's child turns both catch colliders back on.
+            cup.GetComponentInChildren<CupChild>().RecoverCollider();
+            Assert.True(cup.GetComponent<PolygonCollider2D>().enabled);
 
             // Enough experience for the next level: one level, two, or back to the level's start.
             cup._level = 1;
