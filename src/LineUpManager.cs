@@ -50,8 +50,7 @@ public class LineUpManager : MonoBehaviour
         cameraCanvas = GameObject.Find("UICanvasCamera").GetComponent<Canvas>();
 
         #region 主游戏界面
-        // These are static events, so they keep a reference to this object's handlers even after
-        // it is destroyed; the null check in ExitBtnOnclick depends on this.
+        // These are static events, so OnDestroy takes this object's handlers off them again.
         MainGameUI.itemOnDown += OnItemOnDown;
         MainGameUI.createItems += CreateBottomItems;
         MainGameUI.timeOutBtnOnclick += TimeOutBtnOnclick;
@@ -76,6 +75,23 @@ public class LineUpManager : MonoBehaviour
 
     void Start()
     {
+    }
+
+    void OnDestroy()
+    {
+        MainGameUI.itemOnDown -= OnItemOnDown;
+        MainGameUI.createItems -= CreateBottomItems;
+        MainGameUI.timeOutBtnOnclick -= TimeOutBtnOnclick;
+        PauseUI.goOnBtnOnclick -= GoOnBtnOnclick;
+        PauseUI.rePlayBtnOnlick -= RePlayBtnOnclick;
+        PauseUI.exitBtnOnclick -= ExitBtnOnclick;
+        PauseUI.soundBtnOnclick -= SoundBtnOnclick;
+        GameOverUI.playBtnOnclick -= GoPlayBtnOnclick;
+        GameOverUI.soundBtnOnclick -= GoSoundBtnOnclick;
+        GameOverUI.backBtnOnclick -= GoBackBtnOnclick;
+        GameOverUI.rankBtnOnclick -= GoRankBtnOnclick;
+        GameOverUI.rateBtnOnclick -= GoRateBtnOnclick;
+        GameOverUI.onActive -= GoOnActive;
     }
 
     public void OnStartGame()
@@ -381,19 +397,19 @@ public class LineUpManager : MonoBehaviour
             {
                 for (int j = 0; j < 10; j++)
                 {
-                    detectionList.Add(MainGameUI.chipGridsDic["Image" + j + i].GetChild(0).transform);
+                    // A cell where a full row and a full column cross is listed once.
+                    if (!detectionList.Contains(MainGameUI.chipGridsDic["Image" + j + i].GetChild(0).transform))
+                        detectionList.Add(MainGameUI.chipGridsDic["Image" + j + i].GetChild(0).transform);
                 }
             }
         }
 
-        // Rows and columns are checked separately, so a cell where a full row and a full column
-        // cross is listed twice and counted twice.
         if (detectionList.Count > 0)
         {
             DealwithDetection(detectionList);
             int addScore = 10;
-            // Scores by list entries: one line (10) gives 10, two (20) give 30, three give 50,
-            // four give 80, and five or more give 120.
+            // Scores by list entries: one line (10) gives 10, two (19 or 20) give 30, three (28 to
+            // 30) give 50, four (36 to 40) give 80, and five or more give 120.
             if (detectionList.Count > 40)
             {
                 addScore = 120;
@@ -688,8 +704,8 @@ public class LineUpManager : MonoBehaviour
             mui.DestroyTopChild();
         }
 
-        // Unity's overloaded == reports a destroyed component as null, and a static event can
-        // still call this handler after that happens.
+        // Unity's overloaded == reports a destroyed component as null; OnDestroy takes this
+        // handler off the static event.
         if (this == null)
         {
             return;

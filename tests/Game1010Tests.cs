@@ -172,6 +172,20 @@ public class Game1010Tests
     }
 
     [Fact]
+    public void AfterTheGameSceneLoadsAgainEachButtonIsAnsweredOnce()
+    {
+        using (Session s = new Session())
+        {
+            s.Play("wait 3");
+            UnityEngine.SceneManagement.SceneManager.LoadSceneAsync((int)LayerMgr.SceneType.GameScene);
+            Open(s);
+            NoMoreMoves(s);
+            s.Play("wait 1.6|click btnRank/btnResource");
+            Assert.Single(Engine.Opened);
+        }
+    }
+
+    [Fact]
     public void GridOfChipTakesTheCellUnderAChipUpToTheBoardsEdges()
     {
         using (Session s = new Session())
