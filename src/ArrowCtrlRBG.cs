@@ -29,8 +29,7 @@ public class ArrowCtrlRBG : MonoBehaviour
             return;
         }
 
-        // The step is scaled by fixedDeltaTime although this runs from Update.
-        float rotateAngle = _rotateSpeed * Time.fixedDeltaTime * _rotateDirection;
+        float rotateAngle = _rotateSpeed * Time.deltaTime * _rotateDirection;
 
         //只有准备好的情况下才摆动
         if (RBGMgr.Instance.ReadyToShoot)

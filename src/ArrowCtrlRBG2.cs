@@ -32,9 +32,11 @@ public class ArrowCtrlRBG2 : MonoBehaviour {
     /// <summary>
     /// Self-rescheduling via Invoke: while aiming it adds one preview ball every 0.02 s, up to 18,
     /// and otherwise removes one every 0.01 s until none are left, then hides the arrow.
+    /// Each run cancels the runs still waiting, so only one loop goes on.
     /// </summary>
     void BallChek()
     {
+        CancelInvoke("BallChek");
         if (_isShoot)
         {
             RectTransform b = Instantiate<RectTransform>(_aimingBall);

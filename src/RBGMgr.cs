@@ -192,8 +192,8 @@ public class RBGMgr : XFramework.XGame
         ball.transform.position = position;
         ball.GetComponent<CircleCollider2D>().radius = radius;
         ball.GetComponentsInChildren<RectTransform>()[0].sizeDelta = new Vector2(radius * 2, radius * 2);
-        // Unlike ExpandSmooth, the inner image here is restored at full diameter rather than 85%.
-        ball.GetComponentsInChildren<RectTransform>()[1].sizeDelta = new Vector2(radius * 2, radius * 2);
+        // As in ExpandSmooth, the inner image is 85% of the diameter.
+        ball.GetComponentsInChildren<RectTransform>()[1].sizeDelta = new Vector2(radius * 2 * 0.85f, radius * 2 * 0.85f);
         ball.GetComponent<Rigidbody2D>().isKinematic = true;
         ball._number = (int)idNumber;
         ball.GetComponent<Image>().color = GetColor((int)idNumber);

@@ -30,7 +30,8 @@ public class RbgTests
             Transform arrow = World._arrowMgr._arrow;
             float swaying = arrow.eulerAngles.z;
             s.Play("wait 0.2");
-            Assert.NotEqual(swaying, arrow.eulerAngles.z);
+            // 40 degrees a second, at any frame rate.
+            Assert.Equal(8, System.Math.Abs((arrow.eulerAngles.z - swaying + 540) % 360 - 180), 1);
 
             s.Play("press 320 500|wait 0.1|release");
             BallRBG first = Balls().Single();
@@ -65,7 +66,7 @@ public class RbgTests
 
             // Leaving through the menu and coming back brings the balls back.
             s.Play("put BallRBG(Clone) 200 700|rest BallRBG(Clone)|wait 2");
-            string Board() => string.Join(";", Balls().Select(b => b.transform.position + "/" + b._ballCollider.radius + "/" + b._number));
+            string Board() => string.Join(";", Balls().Select(b => b.transform.position + "/" + b._ballCollider.radius + "/" + b._number + "/" + b.GetComponentsInChildren<RectTransform>()[1].sizeDelta));
             string before = Board();
             s.Play("key Escape|wait 0.6|click Menu|wait 1.2");
             Assert.Empty(Balls());
@@ -95,7 +96,8 @@ public class RbgTests
             s.Play("press 620 175|wait 0.5|release|wait 0.1");
             Assert.Empty(Balls());
 
-            s.Play("press 420 268|wait 1");
+            // A few frames at a flat angle on the way: the previews still stop at 18.
+            s.Play("press 420 268|wait 0.2|move 620 175|wait 0.05|move 420 268|wait 1");
             Assert.True(aim._arrow.activeSelf);
             Assert.Equal(18, aim._shootPoint.childCount);
             s.Play("release|wait 0.1");
