@@ -398,8 +398,9 @@ public class LineUpManager : MonoBehaviour
                 for (int j = 0; j < 10; j++)
                 {
                     // A cell where a full row and a full column cross is listed once.
-                    if (!detectionList.Contains(MainGameUI.chipGridsDic["Image" + j + i].GetChild(0).transform))
-                        detectionList.Add(MainGameUI.chipGridsDic["Image" + j + i].GetChild(0).transform);
+                    Transform chip = MainGameUI.chipGridsDic["Image" + j + i].GetChild(0);
+                    if (!detectionList.Contains(chip))
+                        detectionList.Add(chip);
                 }
             }
         }
