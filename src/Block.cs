@@ -75,7 +75,7 @@ public class Block : MonoBehaviour
 	{
 		Vector2 screenSize		=	ResMgr.Instance.MainCameraSize;
 		Vector2 pointNow		=	GetWorldPosition();
-		GameObject effect		=	Instantiate(_objPy) as GameObject;
+		GameObject effect		=	Instantiate(_objPy);
 		// For example, with a camera width of 10 and a fraction of 0.5, this gives x = 0, the
 		// centre.
 		effect.transform.position	=	new Vector3(screenSize.x * pointNow.x - screenSize.x / 2, screenSize.y * pointNow.y - screenSize.y / 2, 0);

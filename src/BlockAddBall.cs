@@ -46,7 +46,7 @@ public class BlockAddBall : MonoBehaviour
         enabled = false;
         Vector2 screenSize		=	ResMgr.Instance.MainCameraSize;
 		Vector2 pointNow		=	GetWorldPosition();
-		GameObject effect		=	Instantiate(_objPy) as GameObject;
+		GameObject effect		=	Instantiate(_objPy);
 		effect.transform.position	=	new Vector3(screenSize.x * pointNow.x - screenSize.x / 2, screenSize.y * pointNow.y - screenSize.y / 2, 0);
 		// Passes the world position, because AddGreenBall sets position and not anchoredPosition.
 		BallMgr.Instance._ballsMgr.AddGreenBall(transform.GetComponent<RectTransform>().position);
@@ -72,7 +72,7 @@ public class BlockAddBall : MonoBehaviour
 	{
 		Vector2 screenSize		=	ResMgr.Instance.MainCameraSize;
 		Vector2 pointNow		=	GetWorldPosition();
-		GameObject effect		=	Instantiate(_objPy) as GameObject;
+		GameObject effect		=	Instantiate(_objPy);
 		effect.transform.position	=	new Vector3(screenSize.x * pointNow.x - screenSize.x / 2, screenSize.y * pointNow.y - screenSize.y / 2, 0);
 		GameObject.Destroy(this.gameObject);
 	}

@@ -161,7 +161,7 @@ public class Blocks : MonoBehaviour
             else
             {
                 //随机生成方块
-                if (_probabilityBlock >= (float)UnityEngine.Random.Range(0, 1001) / 1000f)
+                if (_probabilityBlock >= UnityEngine.Random.Range(0, 1001) / 1000f)
                 {
                     // The roll is 0..1000 out of 1000, so a probability of 0 still spawns on a
                     // roll of 0, and a probability of 1 always spawns.
@@ -176,7 +176,7 @@ public class Blocks : MonoBehaviour
                             square.GetComponent<RectTransform>().anchoredPosition = new Vector2(positionX, _positionY);
                             // The row's number equals the current score; the last argument flags
                             // it as doubled.
-                            square.InitBlock(i, BallMgr.Instance._currentScore, BallMgr.Instance._currentScore, _probabilityDouble >= (float)UnityEngine.Random.Range(0, 1001) / 1000f);
+                            square.InitBlock(i, BallMgr.Instance._currentScore, BallMgr.Instance._currentScore, _probabilityDouble >= UnityEngine.Random.Range(0, 1001) / 1000f);
                             break;
                         case GameMode.Advanced:
                             Block block = Instantiate(GetShape(BallMgr.Instance._currentScore));
@@ -189,7 +189,7 @@ public class Blocks : MonoBehaviour
                             block.GetComponent<RectTransform>().SetParent(GetComponent<RectTransform>());
                             //创建时就锁定了位置
                             block.GetComponent<RectTransform>().anchoredPosition = new Vector2(positionX, _positionY);
-                            block.InitBlock(i, BallMgr.Instance._currentScore, BallMgr.Instance._currentScore, _probabilityDouble >= (float)UnityEngine.Random.Range(0, 1001) / 1000f);
+                            block.InitBlock(i, BallMgr.Instance._currentScore, BallMgr.Instance._currentScore, _probabilityDouble >= UnityEngine.Random.Range(0, 1001) / 1000f);
                             break;
                     }
                 }
@@ -208,7 +208,7 @@ public class Blocks : MonoBehaviour
             square.GetComponent<RectTransform>().SetParent(GetComponent<RectTransform>());
             //创建时就锁定了位置
             square.GetComponent<RectTransform>().anchoredPosition = new Vector2(positionX, _positionY);
-            square.InitBlock(first, BallMgr.Instance._currentScore, BallMgr.Instance._currentScore, _probabilityDouble >= (float)UnityEngine.Random.Range(0, 1001) / 1000f);
+            square.InitBlock(first, BallMgr.Instance._currentScore, BallMgr.Instance._currentScore, _probabilityDouble >= UnityEngine.Random.Range(0, 1001) / 1000f);
         }
 
         //y增加

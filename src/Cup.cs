@@ -408,8 +408,7 @@ public class Cup : MonoBehaviour
 
     float ExpNeededByLevel(int level)
     {
-        float temp = 15 * (level - 1);
-        return temp;
+        return 15 * (level - 1);
     }
 
     void ChangeBallsColor(Collider2D ball)

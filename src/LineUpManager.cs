@@ -652,7 +652,6 @@ public class LineUpManager : MonoBehaviour
     {
         Vector2 point;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(cameraCanvas.transform as RectTransform, cameraCanvas.worldCamera.WorldToScreenPoint(worldGo.transform.position), cameraCanvas.worldCamera, out point);
-        RectTransform rt = this.transform.transform as RectTransform;
         return point;
     }
     private void showNoMoreMovesImage()

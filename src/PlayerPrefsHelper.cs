@@ -74,8 +74,7 @@ public class PlayerPrefsHelper
         {
             return defaultValue;
         }
-        int currInt = PlayerPrefs.GetInt(key);
-        return currInt;
+        return PlayerPrefs.GetInt(key);
     }
     /// <summary>
     /// An empty or null key, or one that is not stored, returns defaultValue.
@@ -86,8 +85,7 @@ public class PlayerPrefsHelper
         {
             return defaultValue;
         }
-        string currStr = PlayerPrefs.GetString(key);
-        return currStr;
+        return PlayerPrefs.GetString(key);
     }
     //默认的JsonUtility只支持一级JsonKey，二级JsonKey自行解析
     //object支持单级结构的类型，system，vector之类
@@ -96,9 +94,7 @@ public class PlayerPrefsHelper
 
         try
         {
-            T t = JsonUtility.FromJson<T>(PlayerPrefs.GetString(key));
-
-            return t;
+            return JsonUtility.FromJson<T>(PlayerPrefs.GetString(key));
         }
         catch
         {
@@ -141,6 +137,6 @@ public class PlayerPrefsHelper
             return false;
         }
         // Any stored value other than 1 reads as false.
-        return PlayerPrefs.GetInt(key) == 1 ? true : false;
+        return PlayerPrefs.GetInt(key) == 1;
     }
 }
