@@ -63,11 +63,11 @@ public class Ball : MonoBehaviour
     {
 		lockCollision = true;
 		angle *= Mathf.PI / 180;
-		// The x and y parts are built swapped and x is negated, so this direction differs from
-		// ShootInGame for the same angle.
-		float tmpY	=	-Mathf.Sin(angle) * _velocity;
-		float tmpX	=	Mathf.Cos(angle)  * _velocity;
-		GetComponent<Rigidbody2D>().velocity	=	new Vector2(tmpY, tmpX);
+		// x is the negated sine and y the cosine, so this direction differs from ShootInGame for
+		// the same angle.
+		float tmpX	=	-Mathf.Sin(angle) * _velocity;
+		float tmpY	=	Mathf.Cos(angle)  * _velocity;
+		GetComponent<Rigidbody2D>().velocity	=	new Vector2(tmpX, tmpY);
     }
     public void ShootInGame(float angle,float velocityRate)
     {

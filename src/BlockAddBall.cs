@@ -32,7 +32,7 @@ public class BlockAddBall : MonoBehaviour
 	private void OnTriggerEnter2D(Collider2D other)
     {
         // Touching the fail line gives no ball. That removal is left to DestroyBlock or
-        // DestroyBlock2.
+        // DestroyBlockWithEffect.
         if(other.gameObject.layer == ResMgr.LayerLineFail)
         {
             return;
@@ -68,7 +68,7 @@ public class BlockAddBall : MonoBehaviour
 		GameObject.Destroy(this.gameObject);
 	}
 
-	public void DestroyBlock2()
+	public void DestroyBlockWithEffect()
 	{
 		Vector2 screenSize		=	ResMgr.Instance.MainCameraSize;
 		Vector2 pointNow		=	GetWorldPosition();

@@ -68,13 +68,13 @@ public class Blocks : MonoBehaviour
         // Rows are tagged with the score at their creation. For example, with score 20 and
         // _rowCount 9, the rows tagged 13, 14 and 15 are cleared: 13 sits in the lowest slot, on
         // the fail line. Add-ball blocks are left alone unless they are also Block components.
-        int currentScore2 = BallMgr.Instance._currentScore - (_rowCount - 2);
-        int currentScore3 = BallMgr.Instance._currentScore - (_rowCount - 3);
-        int currentScore4 = BallMgr.Instance._currentScore - (_rowCount - 4);
+        int lowestHang = BallMgr.Instance._currentScore - (_rowCount - 2);
+        int secondLowestHang = BallMgr.Instance._currentScore - (_rowCount - 3);
+        int thirdLowestHang = BallMgr.Instance._currentScore - (_rowCount - 4);
         Block[] blocks = GetComponentsInChildren<Block>();
         for (int i = 0; i < blocks.Length; i++)
         {
-            if (blocks[i].GetHang() == currentScore2 || blocks[i].GetHang() == currentScore3 || blocks[i].GetHang() == currentScore4)
+            if (blocks[i].GetHang() == lowestHang || blocks[i].GetHang() == secondLowestHang || blocks[i].GetHang() == thirdLowestHang)
             {
                 blocks[i].DestroyBlock();
             }

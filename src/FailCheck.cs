@@ -12,7 +12,7 @@ public class FailCheck : MonoBehaviour
         }
         else
         {
-            blockAddBall.DestroyBlock2();
+            blockAddBall.DestroyBlockWithEffect();
         }
     }
 

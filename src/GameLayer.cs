@@ -80,23 +80,23 @@ public class GameLayer : XFramework.XGameLayer
     public override void UpdateScore()
     {
         base.UpdateScore();
-        int num = _gameWorld._currentScore;
-        _txScore.text = "" + num;
+        int score = _gameWorld._currentScore;
+        _txScore.text = "" + score;
         switch (ResMgr.gamemode)
         {
             case GameMode.Classic:
-                if (num > RecordMgr.Instance.BestScore)
+                if (score > RecordMgr.Instance.BestScore)
                 {
-                    _txBest.text = "" + num;
+                    _txBest.text = "" + score;
                     // The best score is saved as soon as the current score passes it, per mode.
-                    RecordMgr.Instance.BestScore = num;
+                    RecordMgr.Instance.BestScore = score;
                 }
                 break;
             case GameMode.Advanced:
-                if (num > RecordMgr.Instance.BestScoreAdvanced)
+                if (score > RecordMgr.Instance.BestScoreAdvanced)
                 {
-                    _txBest.text = "" + num;
-                    RecordMgr.Instance.BestScoreAdvanced = num;
+                    _txBest.text = "" + score;
+                    RecordMgr.Instance.BestScoreAdvanced = score;
                 }
                 break;
         }

@@ -503,16 +503,16 @@ public class LineUpManager : MonoBehaviour
     public void TryCreateItems()
     {
         // New pieces are dealt only when all three slots are empty.
-        bool flag = true;
+        bool allEmpty = true;
         for (int i = 0; i < 3; i++)
         {
             if (MainGameUI.RaycastImages[i].transform.childCount != 0)
             {
-                flag = false;
+                allEmpty = false;
             }
         }
 
-        if (flag)
+        if (allEmpty)
         {
             CreateBottomItems();
         }
